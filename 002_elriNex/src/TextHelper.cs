@@ -14,7 +14,7 @@ namespace elriNex
     /// </summary>
     public class TextHelper
     {
-        private static int validate = my.mValidate();
+        private static int validate = LicenseGuard.mValidate();
       
         #region json辅助方法
         /// <summary>

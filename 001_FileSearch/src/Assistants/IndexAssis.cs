@@ -102,9 +102,8 @@ namespace FileSearch.Assistants
             }
             else 
             {
-                // Only subfolders of the chosen folder are walked, so files directly inside it are
-                // not indexed.
-                dirList = Directory.GetDirectories(dir).ToList();
+                // The chosen folder itself is walked; ReadEntries recurses into its subfolders.
+                dirList.Add(dir);
             }
 
             // Each top-level entry counts as 100 progress units; three drives give a maximum of
