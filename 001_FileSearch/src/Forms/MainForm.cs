@@ -23,7 +23,6 @@ namespace FileSearch
             kSearchButton.Click += mSearchButton_Click;
             kIndexButton.Click += (sender, e) => new IndexInfo().Show();
             Controls.AddRange(new Control[] { kKeywordTextBox, kSearchButton, kIndexButton, kResultListBox });
-            AcceptButton = kSearchButton;
             Text = "文件搜索";
             ClientSize = new System.Drawing.Size(578, 416);
         }
