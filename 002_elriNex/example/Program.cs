@@ -1,5 +1,4 @@
 using System;
-using elriNex;
 
 namespace elriNex.Example
 {
