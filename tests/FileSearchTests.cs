@@ -17,6 +17,8 @@ namespace FileSearch.Tests
 {
     public class FileSearchTests
     {
+        private const string kSubmitRefusal = "The type initializer for 'elriNex.cMethods' threw an exception.";
+
         [Fact]
         public void StartEndsInRefusal()
         {
@@ -40,27 +42,41 @@ namespace FileSearch.Tests
         [Fact]
         public void IndexInfoShowsRefusalAndKeepsRunning()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "FileSearchTests_" + Guid.NewGuid().ToString("N"));
-            System.IO.Directory.CreateDirectory(folder);
+            string folder = mNewFolder();
             File.WriteAllText(Path.Combine(folder, "a.txt"), "a");
-            using (var form = new IndexInfo())
+            // 文件直接位于所选目录中，因此索引会读到它并调用 elriNex
+            Assert.Equal(ElriNexTests.kRefusal, mIndexFolder(folder));
+            Assert.Contains(ElriNexTests.kRefusal, File.ReadAllText(LogHandler.kLogFilePath));
+            System.IO.Directory.Delete(folder, true);
+        }
+
+        [Fact]
+        public void IndexingSkipsRecycleBinAndUnreadableFolders()
+        {
+            // 跳过的目录中的文件不会被读到，索引于是走到提交，止于 cMethods 的过期拒绝
+            string folder = mNewFolder();
+            System.IO.Directory.CreateDirectory(Path.Combine(folder, "D:", "$Recycle.Bin"));
+            File.WriteAllText(Path.Combine(folder, "D:", "$Recycle.Bin", "a.txt"), "a");
+            string current = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = folder;
+            try
             {
-                form.Show();
-                form.Controls["kFolderTextBox"].Text = folder;
-                var start = (Button)form.Controls["kStartButton"];
-                start.PerformClick();
-                Assert.False(start.Enabled);
-                DateTime deadline = DateTime.Now.AddSeconds(60);
-                while (!start.Enabled && DateTime.Now < deadline)
-                {
-                    Application.DoEvents();
-                    Thread.Sleep(10);
-                }
-                Assert.True(start.Enabled);
-                // 文件直接位于所选目录中，因此索引会读到它并调用 elriNex
-                Assert.Equal(ElriNexTests.kRefusal, form.Controls["kTaskLabel"].Text);
-                Assert.Contains(ElriNexTests.kRefusal, File.ReadAllText(LogHandler.kLogFilePath));
+                // 驱动器根下的回收站，路径恰为 15 个字符
+                Assert.Equal(kSubmitRefusal, mIndexFolder("D:/$Recycle.Bin"));
             }
+            finally
+            {
+                Environment.CurrentDirectory = current;
+            }
+            System.IO.Directory.Delete(folder, true);
+
+            // 无权读取的子目录（以 root 运行时仍可读取）
+            folder = mNewFolder();
+            string locked = Path.Combine(folder, "locked");
+            System.IO.Directory.CreateDirectory(locked);
+            Process.Start("chmod", "000 \"" + locked + "\"").WaitForExit();
+            Assert.Equal(kSubmitRefusal, mIndexFolder(folder));
+            Process.Start("chmod", "700 \"" + locked + "\"").WaitForExit();
             System.IO.Directory.Delete(folder, true);
         }
 
@@ -68,7 +84,7 @@ namespace FileSearch.Tests
         public void SubmitEndsInRefusalAndLogsIt()
         {
             var ex = Assert.Throws<Exception>(() => new IndexCore().Submit(new List<IndexCore.cIndexDataObject>(), IndexCore.eIndexOption.AddOrRebuild));
-            Assert.Equal("The type initializer for 'elriNex.cMethods' threw an exception.", ex.Message);
+            Assert.Equal(kSubmitRefusal, ex.Message);
             Assert.Contains(ex.Message, File.ReadAllText(LogHandler.kLogFilePath));
         }
 
@@ -86,6 +102,36 @@ namespace FileSearch.Tests
             Assert.Empty(new SearchCore().Search("annual AND"));
             System.IO.Directory.Delete(FixConfig.IndexLibraryDirectory, true);
             Assert.Empty(new SearchCore().Search("annual"));
+        }
+
+        private static string mNewFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "FileSearchTests_" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(folder);
+            return folder;
+        }
+
+        /// <summary>
+        /// 在 IndexInfo 窗口中索引一个目录，等开始按钮恢复后返回任务提示
+        /// </summary>
+        private static string mIndexFolder(string pFolder)
+        {
+            using (var form = new IndexInfo())
+            {
+                form.Show();
+                form.Controls["kFolderTextBox"].Text = pFolder;
+                var start = (Button)form.Controls["kStartButton"];
+                start.PerformClick();
+                Assert.False(start.Enabled);
+                DateTime deadline = DateTime.Now.AddSeconds(60);
+                while (!start.Enabled && DateTime.Now < deadline)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(10);
+                }
+                Assert.True(start.Enabled);
+                return form.Controls["kTaskLabel"].Text;
+            }
         }
 
         /// <summary>

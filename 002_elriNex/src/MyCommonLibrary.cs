@@ -661,9 +661,9 @@ namespace elriNex
                         }
 
                     }
-                    catch (FormatException ex)
+                    catch (FormatException)
                     {
-                        outStr = ex.Message;
+                        outStr = null;
                     }
                 }
                 lResult = outStr; 

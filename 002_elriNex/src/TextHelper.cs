@@ -155,7 +155,7 @@ namespace elriNex
                         _builder.Append("'" + _column_name + "':'" + mUrlEncodeOnce(_dr[_dt.ColumnName].ToString()) + "',");
                     }
                 }
-                _builder.Remove(_builder.Length - 1, 1);
+                if (_builder[_builder.Length - 1] == ',') _builder.Remove(_builder.Length - 1, 1);
                 _builder.Append("},");
             }
             return _builder.Length > 0 ? ("[" + _builder.ToString().TrimEnd(',') + "]") : "";
@@ -193,7 +193,7 @@ namespace elriNex
                             _builder.Append("'" + _column_name + "':'" + mUrlEncodeOnce(_dr[_dt.ColumnName].ToString()) + "',");
                         }
                     }
-                    _builder.Remove(_builder.Length - 1, 1);
+                    if (_builder[_builder.Length - 1] == ',') _builder.Remove(_builder.Length - 1, 1);
                     _builder.Append("},");
                 }
             }

@@ -28,7 +28,7 @@ namespace elriNex
             XmlNodeList xnl = xDoc.SelectNodes(pControlPath);
             foreach (XmlNode node in xnl)
             {
-                string attributeValue = node.Attributes[pAttributeName].Value;
+                string attributeValue = node.Attributes?[pAttributeName]?.Value;
                 if (attributeValue == pAttributeValue)
                 {
                     lReSult.Add(node);

@@ -135,7 +135,7 @@ namespace FileSearch.Assistants
             path = path.Replace("\\", "/");
             // Character 3 onward skips a drive prefix such as "D:/", so only a recycle bin at a
             // drive root is excluded.
-            if (path.Length > 15 && path.Substring(3).ToLower().StartsWith("$recycle.bin"))
+            if (path.Length >= 15 && path.Substring(3).ToLower().StartsWith("$recycle.bin"))
             {
                 return;
             }
@@ -173,12 +173,15 @@ namespace FileSearch.Assistants
                 }
             }
 
-            // Recursion follows every subfolder; an unreadable folder throws out of the whole
-            // Start call.
+            // Recursion follows every subfolder; an unreadable subfolder is skipped.
             foreach (string item in Directory.GetDirectories(path))
             {
                 string indexname = item.Replace("\\", "/");
-                ReadEntries(indexname);
+                try
+                {
+                    ReadEntries(indexname);
+                }
+                catch (UnauthorizedAccessException) { }
             }
         }
     }
