@@ -27,7 +27,7 @@ namespace elriNex
         /// <param name="pStr">要写入的字符串。</param>
         public static void mAppendTextToFile(string pFilePath, bool pNeedNewline, string pStr)
         {
-            mTextWritter(pFilePath, true, pNeedNewline, pStr, Encoding.UTF8);
+            mTextWriter(pFilePath, true, pNeedNewline, pStr, Encoding.UTF8);
         }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace elriNex
         /// <param name="pEncoding">字符编码</param>
         public static void mAppendTextToFile(string pFilePath, bool pNeedNewline, string pStr, Encoding pEncoding)
         {
-            mTextWritter(pFilePath, true, pNeedNewline, pStr, pEncoding);
+            mTextWriter(pFilePath, true, pNeedNewline, pStr, pEncoding);
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace elriNex
         /// <param name="pStr">要写入的字符串。</param>
         public static void mWriteTextToFile(string pFilePath, string pStr)
         {
-            mTextWritter(pFilePath, false, false, pStr, Encoding.UTF8);
+            mTextWriter(pFilePath, false, false, pStr, Encoding.UTF8);
         }
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace elriNex
         /// <param name="pEncoding">字符编码</param>
         public static void mWriteTextToFile(string pFilePath, string pStr, Encoding pEncoding)
         {
-            mTextWritter(pFilePath, false, false, pStr, pEncoding);
+            mTextWriter(pFilePath, false, false, pStr, pEncoding);
         }
 
         /// <summary>
@@ -71,7 +71,7 @@ namespace elriNex
         /// <param name="pNeedNewline">是否需要换行</param>
         /// <param name="pStr">要写入的字符串。</param>
         /// <param name="pEncoding">字符编码</param>
-        private static void mTextWritter(string pFilePath, bool pIsAppendMode, bool pNeedNewline, string pStr, Encoding pEncoding)
+        private static void mTextWriter(string pFilePath, bool pIsAppendMode, bool pNeedNewline, string pStr, Encoding pEncoding)
         {
             try
             {
@@ -199,21 +199,19 @@ namespace elriNex
                 }
                 else
                 {
-                    long llength = 0;
                     System.IO.DirectoryInfo di = new DirectoryInfo(pDirPath);
                     foreach (FileInfo fi in di.GetFiles())
                     {
-                        llength += fi.Length;
+                        lLength += fi.Length;
                     }
                     DirectoryInfo[] dis = di.GetDirectories();
                     if (dis.Length > 0)
                     {
                         for (int i = 0; i < dis.Length; i++)
                         {
-                            llength += mGetDirectoryLength(dis[i].FullName);
+                            lLength += mGetDirectoryLength(dis[i].FullName);
                         }
                     }
-                    lLength = llength;
                 }
             }
             catch
@@ -279,7 +277,7 @@ namespace elriNex
             Regex _Regex = null;
             MatchCollection _Matches = null;
 
-            string key = "";
+            string _Patternr = "";
             Regex _Regexr = null;
             MatchCollection _Matchesr=null;
             string Key = "";
@@ -296,9 +294,9 @@ namespace elriNex
 
                 foreach (Object _o in _Matches)
                 {
-                    key = @"'[^']*?'";
+                    _Patternr = @"'[^']*?'";
 
-                    _Regexr = new Regex(key);
+                    _Regexr = new Regex(_Patternr);
                     _Matchesr = _Regexr.Matches(_o.ToString());
 
                     Key = _Matchesr[0].ToString().Trim('\'');
@@ -322,16 +320,16 @@ namespace elriNex
             Regex _Regex = new Regex(_Pattern);
             MatchCollection _Matches = _Regex.Matches(pJsonStr);
 
-            string key = "";
+            string _Patternr = "";
             Regex _Regexr = null;
             MatchCollection _Matchesr = null;
             string Key = "";
             string Value = "";
             foreach (Object _o in _Matches)
             {
-                key = @"'[^']*?'";
+                _Patternr = @"'[^']*?'";
 
-                _Regexr = new Regex(key);
+                _Regexr = new Regex(_Patternr);
                 _Matchesr = _Regexr.Matches(_o.ToString());
 
                 Key = _Matchesr[0].ToString().Trim('\'');
@@ -349,7 +347,7 @@ namespace elriNex
 
         #region DES加密解密
         private static String kKeyString = "CHANGEME";    //8位字符串，否则报错
-        private static byte[] kVecctor = new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 };
+        private static byte[] kVector = new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 };
 
         /// <summary>
         /// DES加密字符串
@@ -361,24 +359,23 @@ namespace elriNex
             #region code
             try
             {
-                string EncryptKey = kKeyString;
                 //注意此处Key为8位值
                 byte[] Key ={
-                            (byte)EncryptKey[0],(byte)EncryptKey[1],(byte)EncryptKey[2],(byte)EncryptKey[3],
-                            (byte)EncryptKey[4],(byte)EncryptKey[5],(byte)EncryptKey[6],(byte)EncryptKey[7]
+                            (byte)kKeyString[0],(byte)kKeyString[1],(byte)kKeyString[2],(byte)kKeyString[3],
+                            (byte)kKeyString[4],(byte)kKeyString[5],(byte)kKeyString[6],(byte)kKeyString[7]
                            };
                 
                 byte[] inputByteArray = Encoding.UTF8.GetBytes(str);
-                MemoryStream msAes = new MemoryStream();
+                MemoryStream ms = new MemoryStream();
                 //这是 mDESstringJiaMi 操作的对象
                 DESCryptoServiceProvider symmetricAlgorithm = new DESCryptoServiceProvider();
                 //这些行定义 CryptoStream 和释放所有相关资源
-                CryptoStream csEncrypt = new CryptoStream(msAes,
-                 symmetricAlgorithm.CreateEncryptor(Key, kVecctor), CryptoStreamMode.Write);
+                CryptoStream csEncrypt = new CryptoStream(ms,
+                 symmetricAlgorithm.CreateEncryptor(Key, kVector), CryptoStreamMode.Write);
                 csEncrypt.Write(inputByteArray, 0, inputByteArray.Length);
                 csEncrypt.FlushFinalBlock();
-                var result = Convert.ToBase64String(msAes.ToArray());
-                msAes.Close();
+                var result = Convert.ToBase64String(ms.ToArray());
+                ms.Close();
                 return result;
             }
             catch
@@ -397,13 +394,11 @@ namespace elriNex
         {
             try
             {
-                string sDecrkey = kKeyString;
                 byte[] Key = new byte[]{
-                (byte)sDecrkey[0],(byte)sDecrkey[1],(byte)sDecrkey[2],(byte)sDecrkey[3],
-                (byte)sDecrkey[4],(byte)sDecrkey[5],(byte)sDecrkey[6],(byte)sDecrkey[7]
+                (byte)kKeyString[0],(byte)kKeyString[1],(byte)kKeyString[2],(byte)kKeyString[3],
+                (byte)kKeyString[4],(byte)kKeyString[5],(byte)kKeyString[6],(byte)kKeyString[7]
                };
                 //把密文转为字节数组形 
-                byte[] btKey = Key;
                 Byte[] inputByteArray = Convert.FromBase64String(str);
              
                 using (MemoryStream ms = new MemoryStream())
@@ -411,12 +406,10 @@ namespace elriNex
                   //这些操作使用的对象
                   DESCryptoServiceProvider des = new DESCryptoServiceProvider();
                   //这些行定义CryptoStream 和释放所有相关资源
-                  CryptoStream cs = new CryptoStream(ms, des.CreateDecryptor(btKey, kVecctor), CryptoStreamMode.Write);
+                  CryptoStream cs = new CryptoStream(ms, des.CreateDecryptor(Key, kVector), CryptoStreamMode.Write);
                   cs.Write(inputByteArray, 0, inputByteArray.Length);
                   cs.FlushFinalBlock();
-                  Encoding encoding = Encoding.UTF8;
-
-                  string result = encoding.GetString(ms.ToArray());
+                  string result = Encoding.UTF8.GetString(ms.ToArray());
                   ms.Close();
                   return result;
                 }
@@ -439,11 +432,9 @@ namespace elriNex
             #region Code
             try
             {
-                byte[] Keys = kVecctor;
-                string EncryptKey = kKeyString;
                 byte[] Key ={
-                (byte)EncryptKey[0],(byte)EncryptKey[1],(byte)EncryptKey[2],(byte)EncryptKey[3],
-                (byte)EncryptKey[4],(byte)EncryptKey[5],(byte)EncryptKey[6],(byte)EncryptKey[7]
+                (byte)kKeyString[0],(byte)kKeyString[1],(byte)kKeyString[2],(byte)kKeyString[3],
+                (byte)kKeyString[4],(byte)kKeyString[5],(byte)kKeyString[6],(byte)kKeyString[7]
                };
                 FileStream sourceFile = new FileStream(sourceFilePath, FileMode.Open, FileAccess.Read);
                 if (!File.Exists(productFilePath))
@@ -457,8 +448,8 @@ namespace elriNex
                 int bufferLength = 512; //设一个读取BUFFER的长度
                 long currentPosition = 0;
                 byte[] buffer = new byte[bufferLength];    //建立读取文件缓冲区
-                var dou = new DESCryptoServiceProvider();
-                CryptoStream cs = new CryptoStream(productFile, dou.CreateEncryptor(Key, Keys), CryptoStreamMode.Write);
+                var des = new DESCryptoServiceProvider();
+                CryptoStream cs = new CryptoStream(productFile, des.CreateEncryptor(Key, kVector), CryptoStreamMode.Write);
 
                 while (currentPosition < fileLength)
                 {
@@ -488,11 +479,9 @@ namespace elriNex
         {
             try
             {
-                byte[] Keys = kVecctor;
-                string sDecrkey = kKeyString;
                 byte[] Key ={
-                (byte)sDecrkey[0],(byte)sDecrkey[1],(byte)sDecrkey[2],(byte)sDecrkey[3],
-                (byte)sDecrkey[4],(byte)sDecrkey[5],(byte)sDecrkey[6],(byte)sDecrkey[7]
+                (byte)kKeyString[0],(byte)kKeyString[1],(byte)kKeyString[2],(byte)kKeyString[3],
+                (byte)kKeyString[4],(byte)kKeyString[5],(byte)kKeyString[6],(byte)kKeyString[7]
                };
                 FileStream sourceFile = new FileStream(sourceFilePath, FileMode.Open, FileAccess.Read);
                 if (!File.Exists(productFilePath))
@@ -507,8 +496,8 @@ namespace elriNex
                 long currentPosition = 0;
                 byte[] buffer = new byte[bufferLength];    //建立读取文件缓冲区
 
-                var dou = new DESCryptoServiceProvider();
-                CryptoStream cs = new CryptoStream(productFile, dou.CreateDecryptor(Key, Keys), CryptoStreamMode.Write);
+                var des = new DESCryptoServiceProvider();
+                CryptoStream cs = new CryptoStream(productFile, des.CreateDecryptor(Key, kVector), CryptoStreamMode.Write);
                 while (currentPosition < fileLength)
                 {
                     var r = sourceFile.Read(buffer, 0, bufferLength);
@@ -541,8 +530,7 @@ namespace elriNex
                 MD5 md5 = new MD5CryptoServiceProvider();
                 byte[] inputByteArray = Encoding.UTF8.GetBytes(str);
                 byte[] result_inputByteArray = md5.ComputeHash(inputByteArray);
-                string OutputString = Convert.ToBase64String(result_inputByteArray);
-                result = OutputString;
+                result = Convert.ToBase64String(result_inputByteArray);
             }
             catch (System.Exception exc)
             {
