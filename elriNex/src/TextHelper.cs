@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Web; //这句话必须加上 
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
@@ -46,13 +45,11 @@ namespace elriNex
             // yields its own entry, in text order.
             foreach (var m0 in _match0)
             {
-                _rule1 = @"'[^']+?'\s?:\s?'[^']*?'";
                 _regex1 = new Regex(_rule1);//创建regex对象
                 _match1 = _regex1.Matches(m0.ToString());//返回匹配结果
                 _dic = new Dictionary<string, string>();
                 foreach (var m1 in _match1)
                 {
-                    _rule2 = @"'[^']*?'";
                     _regex2 = new Regex(_rule2);//创建regex对象
                     _match2 = _regex2.Matches(m1.ToString());//返回匹配结果
                     // Group 0 is the key and group 1 the value. A key can't contain a single
@@ -91,7 +88,6 @@ namespace elriNex
             string _match_text_2_value = "";
             foreach (var m1 in _match1)
             {
-                _rule2 = @"'[^']*?'";
                 _regex1 = new Regex(_rule2);//创建regex对象
                 _match2 = _regex1.Matches(m1.ToString());//返回匹配结果
                 _match_text_2_key = _match2[0].ToString().Trim('\'');
@@ -113,15 +109,14 @@ namespace elriNex
         {
             StringBuilder _builder = new StringBuilder();
             DataColumnCollection _dc = dt.Columns;
-            int _colscount = _dc.Count;
             foreach (DataRow _dr in dt.Rows)
             {
                 _builder.Append("{");
-                foreach (DataColumn _dt in _dc)
+                foreach (DataColumn _column in _dc)
                 {
                     // Column names are lowercased. Values are URL-encoded, so commas, colons and
                     // braces inside data can't split a pair.
-                    _builder.Append("'" + _dt.ColumnName.ToLower() + "':'" + mUrlEncodeOnce(_dr[_dt.ColumnName].ToString()) + "',");
+                    _builder.Append("'" + _column.ColumnName.ToLower() + "':'" + mUrlEncodeOnce(_dr[_column.ColumnName].ToString()) + "',");
                 }
                 // This drops the comma after the row's last pair before the row's brace is closed.
                 _builder.Remove(_builder.Length - 1, 1);
@@ -140,19 +135,18 @@ namespace elriNex
         {
             StringBuilder _builder = new StringBuilder();
             DataColumnCollection _dc = dt.Columns;
-            int _colscount = _dc.Count;
             string _column_name = "";
             foreach (DataRow _dr in dt.Rows)
             {
                 _builder.Append("{");
-                foreach (DataColumn _dt in _dc)
+                foreach (DataColumn _column in _dc)
                 {
-                    _column_name = _dt.ColumnName.ToLower();
+                    _column_name = _column.ColumnName.ToLower();
                     // The comparison uses the lowercased column name, so the names in colNames
                     // must be lowercase to match.
                     if (colNames.Contains(_column_name))
                     {
-                        _builder.Append("'" + _column_name + "':'" + mUrlEncodeOnce(_dr[_dt.ColumnName].ToString()) + "',");
+                        _builder.Append("'" + _column_name + "':'" + mUrlEncodeOnce(_dr[_column.ColumnName].ToString()) + "',");
                     }
                 }
                 if (_builder[_builder.Length - 1] == ',') _builder.Remove(_builder.Length - 1, 1);
@@ -172,7 +166,6 @@ namespace elriNex
         {
             StringBuilder _builder = new StringBuilder();
             DataColumnCollection _dc = dt.Columns;
-            int _colscount = _dc.Count;
             string _column_name = "";
             DataRow[] _drs;
             // Rows come out grouped in the order of sortFieldValues. Rows whose field matches none
@@ -185,12 +178,12 @@ namespace elriNex
                 foreach (DataRow _dr in _drs)
                 {
                     _builder.Append("{");
-                    foreach (DataColumn _dt in _dc)
+                    foreach (DataColumn _column in _dc)
                     {
-                        _column_name = _dt.ColumnName.ToLower();
+                        _column_name = _column.ColumnName.ToLower();
                         if (colNames.Contains(_column_name))
                         {
-                            _builder.Append("'" + _column_name + "':'" + mUrlEncodeOnce(_dr[_dt.ColumnName].ToString()) + "',");
+                            _builder.Append("'" + _column_name + "':'" + mUrlEncodeOnce(_dr[_column.ColumnName].ToString()) + "',");
                         }
                     }
                     if (_builder[_builder.Length - 1] == ',') _builder.Remove(_builder.Length - 1, 1);

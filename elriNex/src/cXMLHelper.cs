@@ -22,7 +22,7 @@ namespace elriNex
         /// <returns>指定特性和该特性的值的节点,如果没有满足条件的节点则返回空集合</returns>
         public List<XmlNode> mGetAnAppointedNode(string pAttributeName, string pAttributeValue, string pXmlDocumentPath, string pControlPath)
         {
-            List<XmlNode> lReSult = new List<XmlNode>();
+            List<XmlNode> lResult = new List<XmlNode>();
             XmlDocument xDoc = new XmlDocument();
             xDoc.Load(pXmlDocumentPath);
             XmlNodeList xnl = xDoc.SelectNodes(pControlPath);
@@ -31,10 +31,10 @@ namespace elriNex
                 string attributeValue = node.Attributes?[pAttributeName]?.Value;
                 if (attributeValue == pAttributeValue)
                 {
-                    lReSult.Add(node);
+                    lResult.Add(node);
                 }
             }
-            return lReSult;
+            return lResult;
         }
 
         /// <summary>
@@ -50,7 +50,7 @@ namespace elriNex
         public static bool mAddNodeToAppointedNode(XmlDocument xDoc, XmlNode pAppointedNode,
             string pSubNodeTagName, string pInnerText, Dictionary<string, string> pAttributes, ref XmlNode pNewNode)
         {
-            bool lReSult = false;
+            bool lResult = false;
             try
             {
                 pAttributes = pAttributes == null ? new Dictionary<string, string>() : pAttributes;
@@ -77,14 +77,14 @@ namespace elriNex
 
                 pNewNode = xml;
                 pAppointedNode.AppendChild(xml);
-                lReSult = true;
+                lResult = true;
             }
             catch (System.Exception exc)
             {
-                lReSult = false;
+                lResult = false;
                 throw new System.Exception("执行添加节点时出错," + exc.Message, exc);
             }
-            return lReSult;
+            return lResult;
         }
 
 
