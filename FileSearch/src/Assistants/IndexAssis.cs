@@ -1,12 +1,9 @@
 using FileSearch.Core;
-using FileSearch.Utility;
 using elriNex;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Threading;
-using System.Windows.Forms;
 
 namespace FileSearch.Assistants
 {

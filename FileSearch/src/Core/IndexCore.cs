@@ -32,7 +32,7 @@ namespace FileSearch.Core
                 // This value is never returned because the catch rethrows; a normal call returns
                 // null.
                 result = "0";
-                FileSearch.Utility.LogHandler.mLogRecord("程序异常，详细：" + ex.Message);
+                LogHandler.mLogRecord("程序异常，详细：" + ex.Message);
                 // Rethrowing a new exception keeps only the message, so the caller loses the
                 // original type and stack trace.
                 throw new Exception(ex.Message);
@@ -56,11 +56,11 @@ namespace FileSearch.Core
             try
             {
                 //统一分析器
-                if (!System.IO.File.Exists(FileSearch.Utility.FixConfig.IndexLibraryDirectory))
+                if (!System.IO.File.Exists(FixConfig.IndexLibraryDirectory))
                 {
                     // The check uses File.Exists on a directory path, so it is false for an
                     // existing folder and the create call runs on every submit.
-                    elriNex.cMethods.mCreateDir(FileSearch.Utility.FixConfig.IndexLibraryDirectory);
+                    elriNex.cMethods.mCreateDir(FixConfig.IndexLibraryDirectory);
                 }
                 analyzer = new StandardAnalyzer(Lucene.Net.Util.Version.LUCENE_30);
 
@@ -72,14 +72,14 @@ namespace FileSearch.Core
                 aw.AddAnalyzer("termText", whitespaceAnalyzer);//某字段使用白名单
 
                 //写入库
-                directory = FSDirectory.Open(FileSearch.Utility.FixConfig.IndexLibraryDirectory);
+                directory = FSDirectory.Open(FixConfig.IndexLibraryDirectory);
                 // Clears a lock left by an earlier writer, so only one writer may run at a time or
                 // two writers could corrupt the index.
                 directory.ClearLock(directory.GetLockId());
                 // True when no index exists yet, which tells IndexWriter to create one; otherwise
                 // it appends to the existing index.
-                bool isFileExi = !IndexReader.IndexExists(directory);
-                writer = new IndexWriter(directory, aw, isFileExi, IndexWriter.MaxFieldLength.UNLIMITED);
+                bool create = !IndexReader.IndexExists(directory);
+                writer = new IndexWriter(directory, aw, create, IndexWriter.MaxFieldLength.UNLIMITED);
 
                 foreach (cIndexDataObject item in datas)
                 {

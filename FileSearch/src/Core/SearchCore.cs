@@ -30,7 +30,7 @@ namespace FileSearch.Core
 
             try
             {
-                directory = FSDirectory.Open(FileSearch.Utility.FixConfig.IndexLibraryDirectory);
+                directory = FSDirectory.Open(FixConfig.IndexLibraryDirectory);
                 // Opened read-only, so searching never takes the index write lock.
                 searcher = new IndexSearcher(directory, true);
                 analyzer = new StandardAnalyzer(Lucene.Net.Util.Version.LUCENE_30);
